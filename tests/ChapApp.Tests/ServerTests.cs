@@ -19,7 +19,7 @@ namespace ChapAppF.Tests
         public void PrintsEachMessageOnItsOwnLine()
         {
             using var server = new Terminal();
-            server.Type("\r");
+            server.Choose("\r");
             string first = "<bob>: hello";
             //The emoji's two halves fall on either side of the 256-byte read
             string second = "<bob>: " + new string('é', 120) + "😀 你好 " + new string('ü', 100);

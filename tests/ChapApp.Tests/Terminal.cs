@@ -38,7 +38,13 @@ namespace ChapAppF.Tests
                     lock (output) output.Append(chars, 0, count);
                 }
             });
+        }
+
+        //Answers the first prompt: Enter starts the server, any other key a client
+        public void Choose(string key)
+        {
             WaitFor("Press Any other key to set up Client");
+            Type(key);
         }
 
         //Screen text so far, lines ending in "\n"
