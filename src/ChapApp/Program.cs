@@ -35,7 +35,7 @@ namespace ChapAppF
             Console.Clear();
             Console.WriteLine("Username: ");
             string UserName = Console.ReadLine();
-            Console.Title += " '" + UserName + "' connected to " + ipDestination;
+            Console.Title = "Client '" + UserName + "' connected to " + ipDestination;
 
             netMan.Send(ipDestination, "- " + UserName + " Connected");
 
