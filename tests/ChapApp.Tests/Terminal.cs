@@ -69,7 +69,8 @@ namespace ChapAppF.Tests
             Assert.True(Output.Contains(text), "Waited for: " + text + "\nScreen:\n" + Output);
         }
 
-        //Waits until the server listens again after a message
+        //The server stops listening after each message and then starts again:
+        //a connection in between is lost, so wait a moment, then until port 7779 listens
         public static void WaitForServer()
         {
             var deadline = DateTime.Now.AddSeconds(20);
