@@ -1,18 +1,14 @@
-using System.Net.Sockets;
-using System.Text;
 using Xunit;
 
 namespace ChapAppF.Tests
 {
     public class ServerTests
     {
-        //One connection a message, Unicode text, as a client sends it
+        //Sent as a client sends it, once the server listens
         private static void Send(string message)
         {
             Terminal.WaitForServer();
-            using var client = new TcpClient("127.0.0.1", 7779);
-            var bytes = Encoding.Unicode.GetBytes(message);
-            client.GetStream().Write(bytes, 0, bytes.Length);
+            new NetworkManager().Send("127.0.0.1", message);
         }
 
         [Fact]
