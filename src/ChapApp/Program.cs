@@ -17,7 +17,7 @@ namespace ChapAppF
             Console.WriteLine("Press Enter to set up Server");
             Console.WriteLine("Press Any other key to set up Client");
             ConsoleKeyInfo key = Console.ReadKey();
-            if (key.Key.ToString() == "Enter")
+            if (key.Key == ConsoleKey.Enter)
             {
                 Console.Title = "Server";
                 Console.Clear();
